@@ -39,7 +39,7 @@ public class ButtonScript : MonoBehaviour {
     }
     public void Setting()
     {
-
+        CanvasPanelHandler.Instance.settings();
     }
     public void MoreApps()
     {

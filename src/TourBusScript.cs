@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TourBusScript : MonoBehaviour {
+
+    public static bool triggercheck;
+}
