@@ -106,9 +106,8 @@ public class BusStop : MonoBehaviour {
         else
         {
 
-            // Any collider in the zone runs this, but only the bus's speed is checked; below 5 the
-            // stop locks the bus.
-            if (RCCCarControllerV2.Instance.speed < 5)
+            // Only the bus runs this; below speed 5 the stop locks the bus.
+            if (col.GetComponent<RCCCarControllerV2>() && RCCCarControllerV2.Instance.speed < 5)
             {
 
 
@@ -145,6 +144,8 @@ public class BusStop : MonoBehaviour {
                     
                 }
 
+                if (OutPassenger == true)
+                {
                 OutPassenger = false;
 
                 Invoke("PassengerOut", 1);
@@ -152,6 +153,7 @@ public class BusStop : MonoBehaviour {
                 // Counter keeps decreasing each throttled pass while the bus waits, so it can go
                 // below zero; drops only happen while it is positive.
                 Counter--;
+                }
             }
         }
     }

@@ -30,15 +30,14 @@ public class CityBusStop : MonoBehaviour {
 
     public void OnTriggerStay(Collider col)
     {
-        // Set before the collider check, so any object in the trigger marks the bus as on the
-        // stop.
-        BusOnStop = true;
-
         // Invoke is queued on every physics step while the bus stays, so many delayed calls pile
         // up; the handlers tolerate repeats.
         if (col.GetComponent<RCCCarCameraConfig>())
         {
           
+            // Only the bus marks the bus as on the stop.
+            BusOnStop = true;
+
             if(gameObject.tag == "Stop_1")
             {
                 if (BusOnStop == true)
@@ -88,6 +87,7 @@ public class CityBusStop : MonoBehaviour {
         {
             BusOnStop = false;
             BrakeDisabledFunc();
+            CancelInvoke();
         }
     }
 

@@ -13,14 +13,14 @@ public class LevelComplete : MonoBehaviour {
 
 
     /// <summary>
-    /// Assumes every collider here has RCCCarControllerV2; any other object throws.
+    /// Only the bus completes the level; other colliders are passed over.
     /// </summary>
     void OnTriggerStay(Collider col)
     {
-        if (col.GetComponent<RCCCarControllerV2>().speed < 2 && CityBusStop.BusOnStop == true)
+        if (col.GetComponent<RCCCarControllerV2>() && col.GetComponent<RCCCarControllerV2>().speed < 2 && CityBusStop.BusOnStop == true)
         {
-            // Queued every physics step while the condition holds, so LevelCompleteFunc can run
-            // several times after 12 seconds.
+            // Queued once while the condition holds, so LevelCompleteFunc runs 12 seconds later.
+            if (!IsInvoking("LevelCompleteFunc"))
             Invoke("LevelCompleteFunc", 12);
 
 			timer.gameObject.SetActive(false);

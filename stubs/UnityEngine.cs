@@ -111,7 +111,9 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public void Invoke(string methodName, float time) { Engine.After(gameObject, time, () => Send(methodName)); }
+        public void Invoke(string methodName, float time) { Engine.After(gameObject, time, () => Send(methodName), this, methodName); }
+        public void CancelInvoke() { Engine.timers.RemoveAll(t => t.by == this); }
+        public bool IsInvoking(string methodName) { return Engine.timers.Exists(t => t.by == this && t.method == methodName); }
         public void StartCoroutine(IEnumerator routine) { Engine.Resume(gameObject, routine); }
         public static void print(object message) { Console.WriteLine(message); }
 
@@ -269,7 +271,7 @@ namespace UnityEngine
         public static bool quit;
         internal static string activeScene, sceneToLoad;
         internal static double now;
-        static readonly List<(GameObject owner, double due, Action action)> timers = new List<(GameObject, double, Action)>();
+        internal static readonly List<(GameObject owner, double due, Action action, MonoBehaviour by, string method)> timers = new List<(GameObject, double, Action, MonoBehaviour, string)>();
 
         public static void Frame()
         {
@@ -327,7 +329,7 @@ namespace UnityEngine
             build(scene);
         }
 
-        internal static void After(GameObject owner, double delay, Action action) { timers.Add((owner, now + delay, action)); }
+        internal static void After(GameObject owner, double delay, Action action, MonoBehaviour by = null, string method = null) { timers.Add((owner, now + delay, action, by, method)); }
 
         internal static void Resume(GameObject owner, IEnumerator routine)
         {

@@ -151,6 +151,7 @@ public class JobTests {
         Assert.True(Bus.Brake);
         GameObject[] off = DroppedPassengers();
         Assert.Equal(2, off.Length);
+        Assert.Equal(-1, BusStop.Counter);
         Vector3 terminal = Find("BusTerminal").transform.position;
         Assert.True(Vector3.Distance(off[0].transform.position, terminal) < Vector3.Distance(Find("Door").transform.position, terminal));
 
