@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using System.Runtime.CompilerServices;
-using System.Timers;
 using System.Collections.Generic;
-using Object = UnityEngine.Object;
-using System.Security.Cryptography;
-using System.Security;
 
 /// <summary>
 /// Trigger zone that halts the bus and spawns passengers; StartingPoint selects the terminal

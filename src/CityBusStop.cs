@@ -1,10 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
-using System.Timers;
-using Object = UnityEngine.Object;
-using System.Security.Cryptography;
-using System.Security;
 
 public class CityBusStop : MonoBehaviour {
 

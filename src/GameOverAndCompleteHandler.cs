@@ -1,11 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
-using System.Text;
-using System.Timers;
-using Object = UnityEngine.Object;
-using System.Security.Cryptography;
-using System.Security;
 using UnityEngine.SceneManagement;
 
 /// <summary>
