@@ -182,20 +182,20 @@ public class BusStop : MonoBehaviour {
     {
         print("here");
         // Each passenger spawns at the bus's first child and is destroyed after 8 seconds.
-        GameObject psng = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity) as GameObject;
+        GameObject psng = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity);
         psng.GetComponent<Passenger>().BusTerminal = bussTerminal;
         Destroy(psng, 8);
 
         // Passengers appear 2 seconds apart, so Drop takes 4 seconds and Drop2 takes 2.
         yield return new WaitForSeconds(2);
 
-        GameObject psng1 = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity) as GameObject;
+        GameObject psng1 = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity);
         psng1.GetComponent<Passenger>().BusTerminal = bussTerminal;
         Destroy(psng1, 8);
 
         yield return new WaitForSeconds(2);
 
-        GameObject psng2 = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity) as GameObject;
+        GameObject psng2 = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity);
         psng2.GetComponent<Passenger>().BusTerminal = bussTerminal;
         Destroy(psng2, 8);
     }
@@ -203,13 +203,13 @@ public class BusStop : MonoBehaviour {
     public IEnumerator Drop2()
     {
         print("here");
-        GameObject psng = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity) as GameObject;
+        GameObject psng = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity);
         psng.GetComponent<Passenger>().BusTerminal = bussTerminal;
         Destroy(psng, 8);
 
         yield return new WaitForSeconds(2);
 
-        GameObject psng1 = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity) as GameObject;
+        GameObject psng1 = Instantiate(PassengerObj[RandomNumber], RCCCarControllerV2.Instance.transform.GetChild(0).transform.position, Quaternion.identity);
         psng1.GetComponent<Passenger>().BusTerminal = bussTerminal;
         Destroy(psng1, 8);
     }
