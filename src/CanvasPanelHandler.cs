@@ -130,11 +130,11 @@ public class CanvasPanelHandler : MonoBehaviour {
             }
         }
     }
-    public void PlayLevel(int n)
+    public void PlayLevel(int level)
     {
         // Saves the chosen level for the game scene; loadingPanel is assumed to perform the scene
         // load.
-        PlayerPrefs.SetInt("Level", n);
+        PlayerPrefs.SetInt("Level", level);
 
         LevelSelection.SetActive(false);
         loadingPanel.SetActive(true);

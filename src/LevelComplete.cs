@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class LevelComplete : MonoBehaviour {
 
-    int i, j;
+    int progress, level;
 	public GameObject timer;
 
 	void Start()
     {
-        i = PlayerPrefs.GetInt("BussLevelCompleted", 1);
-        j = PlayerPrefs.GetInt("Level");
+        progress = PlayerPrefs.GetInt("BussLevelCompleted", 1);
+        level = PlayerPrefs.GetInt("Level");
     }
 
 
@@ -35,9 +35,9 @@ public class LevelComplete : MonoBehaviour {
 
         // Progress only advances when replaying the highest unlocked level; for example level 3
         // with progress 3 saves 4.
-        if (j == i)
+        if (level == progress)
         {
-            PlayerPrefs.SetInt("BussLevelCompleted", j += 1);
+            PlayerPrefs.SetInt("BussLevelCompleted", level += 1);
         }
     }
 }

@@ -7,14 +7,14 @@ public class LevelIconController : MonoBehaviour {
 
     public static bool OnlyOnce = true;
 
-    int n;
+    int progress;
     // Use this for initialization
     void Start()
     {
         // OnlyOnce is never cleared here, so the saved progress is read on every Start; default 1
         // keeps level 1 open.
         if(OnlyOnce == true)
-        n = PlayerPrefs.GetInt("BussLevelCompleted", 1);
+        progress = PlayerPrefs.GetInt("BussLevelCompleted", 1);
     }
 
     // Update is called once per frame
@@ -22,7 +22,7 @@ public class LevelIconController : MonoBehaviour {
     {
         // Icons with level at most the saved progress are clickable and lose their first child,
         // the lock overlay.
-        if (level <= n)
+        if (level <= progress)
         {
             GetComponent<Button>().enabled = true;
             if (transform.childCount > 0)
