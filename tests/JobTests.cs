@@ -9,7 +9,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job J1-J13 played through the example's scenes and actions, then the rules they rest on.
+/// Each job played through the example's scenes and actions, then the rules they rest on.
 /// </summary>
 public class JobTests {
 
@@ -38,7 +38,7 @@ public class JobTests {
     static GameObject[] DroppedPassengers() { return Engine.objects.Where(o => o.name == "Passenger(Clone)").ToArray(); }
 
     [Fact]
-    public void J1_MenuOpensAndComesBackToLevelSelectionWithSoundRestored()
+    public void MenuOpensAndComesBackToLevelSelectionWithSoundRestored()
     {
         Begin("MainMenu");
         Assert.True(Find("MainMenu").activeSelf);
@@ -54,7 +54,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J2_SoundToggleMutesForResumeAndUnmutes()
+    public void SoundToggleMutesForResumeAndUnmutes()
     {
         Begin("MainMenu");
         Play("CanvasPanelHandler.OnSoundToggle false");
@@ -68,7 +68,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J3_SteeringIsSavedHighlightedAndTurnedOffWhilePaused()
+    public void SteeringIsSavedHighlightedAndTurnedOffWhilePaused()
     {
         Begin("MainMenu");
         Play("CanvasPanelHandler.SteeringControl");
@@ -83,7 +83,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J4_SettingsOpenFromTheButtonAndClose()
+    public void SettingsOpenFromTheButtonAndClose()
     {
         Begin("MainMenu");
         Play("ButtonScript.Setting");
@@ -94,7 +94,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J5_SelectingAnUnlockedBusSavesItAndOpensLevels()
+    public void SelectingAnUnlockedBusSavesItAndOpensLevels()
     {
         Begin("MainMenu", progress: 4);
         Play("ButtonScript.Play", "CanvasPanelHandler.nextBus");
@@ -110,7 +110,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J6_LevelsUpToProgressOpenAndPlayLevelLoadsTheGame()
+    public void LevelsUpToProgressOpenAndPlayLevelLoadsTheGame()
     {
         Begin("MainMenu", progress: 3);
         Play("CanvasPanelHandler.selectBuss");
@@ -125,7 +125,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J7_TerminalHoldsTheBusWhilePassengersBoard()
+    public void TerminalHoldsTheBusWhilePassengersBoard()
     {
         Begin("GamePlay");
         Play("enter Terminal");
@@ -144,7 +144,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J8_BoardedPassengersGetOffAtTheStopAndWalkToTheTerminal()
+    public void BoardedPassengersGetOffAtTheStopAndWalkToTheTerminal()
     {
         Begin("GamePlay");
         Play("enter Terminal", "wait 8.1", "leave Terminal", "drive 3", "enter Stop", "wait 2.1");
@@ -160,7 +160,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J9_CityStopsOpenOneAfterAnother()
+    public void CityStopsOpenOneAfterAnother()
     {
         Begin("GamePlay");
         Play("enter Stop_1", "wait 1");
@@ -184,7 +184,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J10_StoppingInTheFinishOnACityStopCompletesTheLevel()
+    public void StoppingInTheFinishOnACityStopCompletesTheLevel()
     {
         Begin("GamePlay", level: 3, progress: 3);
         Play("enter Stop_1", "enter Finish", "wait 11.9");
@@ -200,7 +200,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J11_PauseFreezesAndResumeRestores()
+    public void PauseFreezesAndResumeRestores()
     {
         Begin("GamePlay");
         string output = Play("GameOverAndCompleteHandler.PausePanelFunc");
@@ -218,7 +218,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J12_GameOverFreezesAndShowsAnInterstitial()
+    public void GameOverFreezesAndShowsAnInterstitial()
     {
         Begin("GamePlay");
         string output = Play("GameOverAndCompleteHandler.GameOverFunc");
@@ -229,7 +229,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J13_NavigationRestartsReturnsOpensPagesAndQuits()
+    public void NavigationRestartsReturnsOpensPagesAndQuits()
     {
         Begin("GamePlay");
         Play("GameOverAndCompleteHandler.PermissionPanelForMoreAppsFunc");
